@@ -7,9 +7,9 @@ namespace CrystalDecisions.Enterprise.WebControls
 	/// </summary>
     public enum ButtonType : byte
     {
-        Button = (byte) 0,
-        LinkButton = (byte) 1,
-        ImageButton = (byte) 2,
+        Button = 0,
+        LinkButton = 1,
+        ImageButton = 2,
     } // -- end enum ButtonType
 
 } // -- end namespace CrystalDecisions.Enterprise.WebControls
